@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using Serilog;
+
+namespace NewPay
+{
+    public static class Main
+    {
+        public static void Run(Stack<IDisposable> subscriptions)
+        {
+            Log.Information("NewPay started, user:{UserToken}", PluginContext.Config.UserToken);
+        }
+
+        public static void Stop()
+        {
+            Log.Information("NewPay stopped");
+        }
+    }
+}
