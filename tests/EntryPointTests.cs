@@ -24,8 +24,9 @@ public class EntryPointTests
 
         var output = StartAndStop();
 
-        Assert.Contains("INFO NewPay started, user:\"tok-1\"", output);
-        Assert.Matches("SENTRY Start project:.* UserToken=tok-1 .* TerminalName=Front 1 ", output);
+        Assert.Contains("INFO NewPay started", output);
+        Assert.Matches("SENTRY Start project:.* UserId=[0-9A-F]{16} .* TerminalName=Front 1 ", output);
+        Assert.DoesNotContain("tok-1", output);
         Assert.Contains("WARN Start project:\"iiko-newpay\"", output);
         Assert.EndsWith(string.Join(Environment.NewLine, "INFO NewPay stopped", "INFO State stopped",
             "INFO View session stopped", "INFO Plugin stopped.", ""), output);

@@ -68,7 +68,8 @@ namespace Plugin
             try
             {
                 var token = NewPay.App.Helpers.ConfigManager.NewPayConfigLoad().UserToken;
-                item.DefaultTags.Add("UserToken", token);
+                var hash = System.Security.Cryptography.SHA256.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(token));
+                item.DefaultTags.Add("UserId", BitConverter.ToString(hash, 0, 8).Replace("-", ""));
             }
             catch (Exception e)
             {

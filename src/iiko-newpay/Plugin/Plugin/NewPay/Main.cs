@@ -8,7 +8,7 @@ namespace NewPay
     {
         public static void Run(Stack<IDisposable> subscriptions)
         {
-            Log.Information("NewPay started, user:{UserToken}", PluginContext.Config.UserToken);
+            Log.Information("NewPay started");
         }
 
         public static void Stop()
