@@ -45,31 +45,31 @@ namespace Plugin
     .Enrich.WithProperty("SourceName", "plugin")
     .Enrich.WithProperty("ReleaseVersion", "0.8.18")
                 .Enrich.WithProperty("ReleaseType", "dev")
-                .WriteTo.Sentry(item =>
+                .WriteTo.Sentry(options =>
                 {
-                    item.Dsn = "<SENTRY_DSN>";
-                    item.SendDefaultPii = true;
-                    item.StackTraceMode = Sentry.StackTraceMode.Enhanced;
-                    item.MaxBreadcrumbs = 200;
-                    item.Environment = "dev";
-                    item.Release = "0.8.18";
-                    item.MinimumBreadcrumbLevel = Serilog.Events.LogEventLevel.Information;
-                    item.MinimumEventLevel = Serilog.Events.LogEventLevel.Warning;
+                    options.Dsn = "<SENTRY_DSN>";
+                    options.SendDefaultPii = true;
+                    options.StackTraceMode = Sentry.StackTraceMode.Enhanced;
+                    options.MaxBreadcrumbs = 200;
+                    options.Environment = "dev";
+                    options.Release = "0.8.18";
+                    options.MinimumBreadcrumbLevel = Serilog.Events.LogEventLevel.Information;
+                    options.MinimumEventLevel = Serilog.Events.LogEventLevel.Warning;
 
-                    AddUserId(item);
-                    AddIikoTags(item);
+                    AddUserId(options);
+                    AddIikoTags(options);
                 }).WriteTo.IikoSink()
                 
                 .CreateLogger();
         }
 
-        private static void AddUserId(SentrySerilogOptions item)
+        private static void AddUserId(SentrySerilogOptions options)
         {
             try
             {
                 var token = NewPay.App.Helpers.ConfigManager.NewPayConfigLoad().UserToken;
                 var hash = System.Security.Cryptography.SHA256.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(token));
-                item.DefaultTags.Add("UserId", BitConverter.ToString(hash, 0, 8).Replace("-", ""));
+                options.DefaultTags.Add("UserId", BitConverter.ToString(hash, 0, 8).Replace("-", ""));
             }
             catch (Exception e)
             {
@@ -77,15 +77,15 @@ namespace Plugin
             }
         }
 
-        private static void AddIikoTags(SentrySerilogOptions item)
+        private static void AddIikoTags(SentrySerilogOptions options)
         {
             var terminal = PluginContext.Operations.GetHostTerminal();
-            item.DefaultTags.Add("TerminalId", terminal.Id.ToString());
-            item.DefaultTags.Add("TerminalName", terminal.Name);
+            options.DefaultTags.Add("TerminalId", terminal.Id.ToString());
+            options.DefaultTags.Add("TerminalName", terminal.Name);
 
             var restaurant = PluginContext.Operations.GetHostRestaurant();
-            item.DefaultTags.Add("CompanyName", restaurant.CompanyName);
-            item.DefaultTags.Add("DepartmentId", restaurant.DepartmentId.ToString());
+            options.DefaultTags.Add("CompanyName", restaurant.CompanyName);
+            options.DefaultTags.Add("DepartmentId", restaurant.DepartmentId.ToString());
         }
 
         public void Dispose()
